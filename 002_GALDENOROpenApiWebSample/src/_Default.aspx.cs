@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using TGoose.T163SDK;
+using GALDENOR.Open.Api;
 
 namespace GALDENOR.Open.Api.WebSample
 {

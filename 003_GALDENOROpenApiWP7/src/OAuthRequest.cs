@@ -10,7 +10,7 @@ using System.Net;
 using System.Security.Cryptography;
 
 
-using GALDENOR.Open.Api.WP7.Model;
+using GALDENOR.Open.Api.Model;
 using Newtonsoft.Json;
 
 using System.IO;

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 
-namespace GALDENOR.Open.Api.WP7
+namespace GALDENOR.Open.Api
 {
     /// <summary>
     /// Snapshot of an HTTP reply: the body is read once in the constructor and the response

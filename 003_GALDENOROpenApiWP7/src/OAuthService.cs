@@ -6,7 +6,7 @@ using System.Windows;
 using System.Text;
 using System.Security.Cryptography;
 using Newtonsoft.Json;
-using GALDENOR.Open.Api.WP7.Model;
+using GALDENOR.Open.Api.Model;
 using Newtonsoft.Json.Linq;
 
 namespace GALDENOR.Open.Api.WP7

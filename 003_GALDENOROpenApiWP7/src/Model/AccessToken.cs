@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace GALDENOR.Open.Api.WP7.Model
+namespace GALDENOR.Open.Api.Model
 {
     [DataContract]
     public class AccessToken : TokenBase

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace GALDENOR.Open.Api.WP7.Model
+namespace GALDENOR.Open.Api.Model
 {
 	/// <summary>
 	/// App credentials passed to every signed request; the DataContract attributes let the pair be

@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-namespace GALDENOR.Open.Api.WP7.Model
+namespace GALDENOR.Open.Api.Model
 {
 	/// <summary>
 	/// Opt-in serialization: only members marked with JsonProperty are read from or written to the

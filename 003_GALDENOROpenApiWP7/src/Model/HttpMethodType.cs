@@ -1,4 +1,4 @@
-namespace GALDENOR.Open.Api.WP7.Model
+namespace GALDENOR.Open.Api.Model
 {
     /// <summary>
     /// 请求方式

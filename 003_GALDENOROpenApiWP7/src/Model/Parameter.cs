@@ -1,6 +1,6 @@
 using System;
 
-namespace GALDENOR.Open.Api.WP7.Model
+namespace GALDENOR.Open.Api.Model
 {
     /// <summary>
     /// One key/value pair of request parameters.

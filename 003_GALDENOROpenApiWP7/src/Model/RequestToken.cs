@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace GALDENOR.Open.Api.WP7.Model
+namespace GALDENOR.Open.Api.Model
 {
     /// <summary>
     /// Holds the request token and secret used during sign-in. As a separate type it can't be

@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-namespace GALDENOR.Open.Api.WP7.Model
+namespace GALDENOR.Open.Api.Model
 {
 	/// <summary>
 	/// One entry of the top reposts list: a status with its count figures.

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace GALDENOR.Open.Api.WP7.Model
+namespace GALDENOR.Open.Api.Model
 {
 	/// <summary>
 	/// A trend topic with its display name, search query and link.

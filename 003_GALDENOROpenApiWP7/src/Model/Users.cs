@@ -2,7 +2,7 @@ using System;
 using Newtonsoft.Json;
 using System.ComponentModel;
 
-namespace GALDENOR.Open.Api.WP7.Model
+namespace GALDENOR.Open.Api.Model
 {
     /// <summary>
     /// 用户

@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-namespace GALDENOR.Open.Api.WP7.Model
+namespace GALDENOR.Open.Api.Model
 {
 	/// <summary>
 	/// A location entry; coordinates stay as the raw string from the reply.

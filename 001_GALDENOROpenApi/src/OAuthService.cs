@@ -132,7 +132,7 @@ namespace GALDENOR.Open.Api
         public Users VerifyCredentials()
         {
             OAuthRequest request = OAuthRequest.Create(Consumer, AccessToken);
-            request
+            request = request
                 .SetHttpMethod(HttpMethodType.Get)
                 .SetUrl("http://api.t.163.com/account/verify_credentials.json")
                 .CommitRequest();
@@ -1015,7 +1015,7 @@ namespace GALDENOR.Open.Api
                 = requestBase
                 .SetHttpMethod(HttpMethodType.Post)
                 .SetUrl("http://api.t.163.com/account/update_profile_image.json")
-                .AddParameter(new Parameter("", url))
+                .AddParameter(new Parameter("image", url))
                 .CommitRequest();
             OAuthResponse response = request.GetResponse();
             if (response.IsSuccess && !string.IsNullOrWhiteSpace(response.ResponseText))

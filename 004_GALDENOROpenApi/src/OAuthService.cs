@@ -1686,7 +1686,7 @@ namespace GALDENOR.Open.Api
                .SetHttpMethod(HttpMethodType.Post)
              .SetUrl("http://api.t.163.com/account/update_profile_image.json")
                .AddParameter(
-               new Parameter("", url)
+               new Parameter("image", url)
                ).CommitRequest();
 
             OAuthResponse response = request.GetResponse();

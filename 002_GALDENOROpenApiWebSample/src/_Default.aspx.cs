@@ -34,7 +34,7 @@ namespace GALDENOR.Open.Api.WebSample
                 {
                     // Relies on line 19 having restored the service from session; if the session
                     // expired, oauthService is null here.
-                    oauthService.GetAccessToken();
+                    oauthService.GetAccessToken(Request.QueryString["oauth_verifier"]);
                     // Stored again after the exchange so that later postbacks reuse the access
                     // token.
                     Session["OAuthService"] = oauthService;

@@ -230,7 +230,7 @@ public class OAuthServiceTests
     }
 
     [Fact]
-    public void ThrowsA4xxReplyAndGivesNullForA5xx()
+    public void RefusesAWrongVerifierAndGivesNullForA5xx()
     {
         var alice = SignIn("alice");
 

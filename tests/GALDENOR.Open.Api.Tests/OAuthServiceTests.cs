@@ -73,7 +73,7 @@ public class OAuthServiceTests
         Assert.Equal(new[] { retweet }, alice.GetRetweets(post.ID));
         Assert.Equal(bob.LogonUser.ScreenName, alice.GetRetweetedBy(post.ID).Single().User.ScreenName);
         Assert.Equal(post, alice.Destroy(post.ID));
-        Assert.Throws<WebException>(() => alice.Show(post.ID));
+        Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)Assert.Throws<WebException>(() => alice.Show(post.ID)).Response).StatusCode);
     }
 
     [Fact]
@@ -220,11 +220,10 @@ public class OAuthServiceTests
     }
 
     [Fact]
-    public void ThrowsA4xxReplyAndGivesNullForA5xx()
+    public void GivesNullForA5xxReply()
     {
         var alice = SignIn("alice");
 
-        Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)Assert.Throws<WebException>(() => alice.Show("404404")).Response).StatusCode);
         WebRequest.DefaultWebProxy = new WebProxy(StandInServer.Failing());
         Assert.Null(alice.GetPublicTimeLine());
         Assert.Null(alice.Update(new Statues { Text = "lost" }));

@@ -33,7 +33,7 @@ public sealed class ServedSample : IDisposable
         serve.BeginErrorReadLine();
 
         StandInServer.UseRunning(new Uri("http://127.0.0.1:8163"));
-        using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+        using var client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(60) };
         for (var until = DateTime.UtcNow.AddMinutes(5); ; Thread.Sleep(1000))
         {
             try

@@ -63,7 +63,7 @@ public static class StandInServer
     /// Opens the sign-in page at authorizationUrl, types the screen name and submits it: the reply
     /// shows the verifier (authorize) or redirects to the callback with it (authenticate).
     /// </summary>
-    public static HttpResponseMessage SignIn(string authorizationUrl, string screenName)
+    static HttpResponseMessage SignIn(string authorizationUrl, string screenName)
     {
         using var client = new HttpClient(new HttpClientHandler { Proxy = new WebProxy(Proxy), AllowAutoRedirect = false });
         var page = client.GetStringAsync(authorizationUrl).Result;

@@ -23,13 +23,14 @@ namespace GALDENOR.Open.Api
         }
 
         /// <summary>
-        /// Both credentials are required because every request is signed with them.
+        /// The consumer is required because every request is signed with it; the access token is
+        /// null for a call that needs no login, such as the public timeline before signing in.
         /// </summary>
         internal static OAuthRequest Create(Consumer consumer, AccessToken accessToken)
         {
-            if (consumer == null || accessToken == null)
+            if (consumer == null)
             {
-                throw new ArgumentException("Consumer 和 AccessToken 不能为空。");
+                throw new ArgumentException("Consumer 不能为空。");
             }
             return new OAuthRequest(consumer, accessToken);
         }

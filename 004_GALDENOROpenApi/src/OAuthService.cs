@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using GALDENOR.Open.Api.Model;
 using System.Net;
 using System.IO;
@@ -53,6 +54,7 @@ namespace GALDENOR.Open.Api
                 null, type, Consumer, null, null);
 
             HttpWebRequest requestToken = System.Net.WebRequest.Create("http://api.t.163.com/oauth/request_token") as HttpWebRequest;
+            requestToken.Method = type == HttpMethodType.Post ? "POST" : "GET";
             requestToken.Headers["Authorization"] = signature;
 
             if (proxy != null)
@@ -78,7 +80,7 @@ namespace GALDENOR.Open.Api
         /// <returns></returns>        
         public string GetAuthorizationURL(string callback)
         {
-            return string.Format("{0}?oauth_token={1}&oauth_callback={2}", "http://api.t.163.com/oauth/authenticate", RequestToken.Token, callback);
+            return string.Format("{0}?oauth_token={1}&oauth_callback={2}", "http://api.t.163.com/oauth/authenticate", RequestToken.Token, callback.UrlEncode());
         }
 
         /// <summary>
@@ -125,6 +127,7 @@ namespace GALDENOR.Open.Api
 
             HttpWebRequest accessToken = System.Net.WebRequest.Create("http://api.t.163.com/oauth/access_token") as HttpWebRequest;
 
+            accessToken.Method = type == HttpMethodType.Post ? "POST" : "GET";
             accessToken.Headers["Authorization"] = signature;
 
             if (proxy != null)
@@ -191,7 +194,7 @@ namespace GALDENOR.Open.Api
 
         public List<Statues> GetPublicTimeLine(bool trimUser)
         {
-            OAuthRequest request = requestBase
+            OAuthRequest request = (requestBase ?? OAuthRequest.Create(Consumer, AccessToken))
                   .SetUrl("http://api.t.163.com/statuses/public_timeline.json")
                   .AddParameter(new Model.Parameter("trim_user", trimUser ? "true" : "false"))
                   .CommitRequest();
@@ -659,8 +662,8 @@ namespace GALDENOR.Open.Api
               .SetHttpMethod(HttpMethodType.Post)
               .AddParameter(
               new Parameter("status", status.Text),
-              new Parameter("lat", lat.ToString()),
-              new Parameter("long", longGeo.ToString()),
+              new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)),
+              new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)),
               new Parameter("vid", vid)
                 ).CommitRequest();
 
@@ -921,7 +924,7 @@ namespace GALDENOR.Open.Api
             post.Method = "POST";
 
             string signature = OAuthUtility.GenerateAuthorizationHeader(realm, "http://api.t.163.com/statuses/upload.json",
-                string.Empty, HttpMethodType.Post, Consumer, AccessToken, realm);
+                string.Empty, HttpMethodType.Post, Consumer, AccessToken);
 
             post.Headers.Add("Authorization", signature);
             string part = string.Format("--{0}", boarder);
@@ -988,8 +991,11 @@ namespace GALDENOR.Open.Api
             }
             finally
             {
-                post.GetResponse().GetResponseStream().Close();
-                sr.Close();
+                if (sr != null)
+                {
+                    post.GetResponse().GetResponseStream().Close();
+                    sr.Close();
+                }
                 sr = null;
             }
         }
@@ -1940,8 +1946,8 @@ namespace GALDENOR.Open.Api
             OAuthRequest request = requestBase
               .SetHttpMethod(HttpMethodType.Get)
               .SetUrl("http://api.t.163.com/location/venues.json")
-                .AddParameter(new Parameter("lat", lat.ToString()),
-                new Parameter("long", longGeo.ToString()),
+                .AddParameter(new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)),
+                new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)),
                 new Parameter("count", count.ToString()),
                 new Parameter("q", q)
                 ).CommitRequest();
@@ -1997,8 +2003,8 @@ namespace GALDENOR.Open.Api
              .SetHttpMethod(HttpMethodType.Get)
              .SetUrl("http://api.t.163.com/statuses/location_timeline.json")
                .AddParameter(
-               new Parameter("lat", lat.ToString()),
-               new Parameter("long", longGeo.ToString()),
+               new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)),
+               new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)),
                new Parameter("vid", vid),
                new Parameter("count", count.ToString()),
                new Parameter("since_id", sinceId),

@@ -449,9 +449,9 @@ partial class Service
         ["statuses_count"] = statuses.Count(s => s.User == a && !s.IsComment),
         ["favourites_count"] = a.Favorites.Count,
         ["created_at"] = Time(a.CreatedAt),
-        ["following"] = viewer.Following.ContainsKey(a.Id),
-        ["followed_by"] = a.Following.ContainsKey(viewer.Id),
-        ["blocking"] = viewer.Blocking.Contains(a.Id)
+        ["following"] = viewer?.Following.ContainsKey(a.Id) == true,
+        ["followed_by"] = viewer != null && a.Following.ContainsKey(viewer.Id),
+        ["blocking"] = viewer?.Blocking.Contains(a.Id) == true
     };
 
     Dictionary<string, object> StatusJson(Status s, Account viewer, bool trimUser = false)
@@ -466,9 +466,9 @@ partial class Service
             ["user"] = trimUser ? new Dictionary<string, object> { ["id"] = s.User.Id.ToString() } : UserJson(s.User, viewer),
             ["retweet_count"] = Retweets(s).Count(),
             ["comments_count"] = statuses.Count(x => x.IsComment && x.Parent == s),
-            ["favorited"] = viewer.Favorites.ContainsKey(s.Id)
+            ["favorited"] = viewer?.Favorites.ContainsKey(s.Id) == true
         };
-        if (viewer.Favorites.TryGetValue(s.Id, out var favoritedAt))
+        if (viewer != null && viewer.Favorites.TryGetValue(s.Id, out var favoritedAt))
             json["favorited_at"] = Time(favoritedAt);
         foreach (var (prefix, other) in new[] { ("in_reply_to_", s.Parent), ("root_in_reply_to_", s.IsRetweet ? s.Root : null) })
         {

@@ -130,11 +130,15 @@ partial class Service
             return new Reply(200, "application/octet-stream", pictures[n]);
         }
 
-        if (!call.OAuth.TryGetValue("oauth_token", out var key) || !accessTokens.TryGetValue(key, out var token)
-            || !call.OAuth.TryGetValue("oauth_consumer_key", out var consumer) || consumer != token.ConsumerKey)
-            throw new ApiError(401, "unknown or missing access token");
-        call.Me = token.Account;
-        call.Me.CountCall();
+        // The public timeline needs no login: a call signed by the consumer alone gets it, for no one.
+        if (call.Path != "/statuses/public_timeline.json" || call.OAuth.ContainsKey("oauth_token"))
+        {
+            if (!call.OAuth.TryGetValue("oauth_token", out var key) || !accessTokens.TryGetValue(key, out var token)
+                || !call.OAuth.TryGetValue("oauth_consumer_key", out var consumer) || consumer != token.ConsumerKey)
+                throw new ApiError(401, "unknown or missing access token");
+            call.Me = token.Account;
+            call.Me.CountCall();
+        }
 
         foreach (var (pattern, handler) in routes)
         {

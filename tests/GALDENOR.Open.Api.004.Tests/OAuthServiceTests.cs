@@ -1,4 +1,5 @@
 using System.Net;
+using System.Web;
 using GALDENOR.Open.Api.Model;
 using GALDENOR.Open.Api.TestSupport;
 using Newtonsoft.Json.Linq;
@@ -36,6 +37,13 @@ public class OAuthServiceTests
 
         Assert.StartsWith("pin", byPin.LogonUser.ScreenName);
         Assert.StartsWith("callback", byCallback.VerifyCredentials().ScreenName);
+        var withQuery = "http://localhost/back?from=app&page=2";
+        Assert.Equal(withQuery, HttpUtility.ParseQueryString(new Uri(byPin.GetAuthorizationURL(withQuery)).Query)["oauth_callback"]);
+        var methods = new List<string>();
+        WebRequest.DefaultWebProxy = new WebProxy(StandInServer.Failing(methods));
+        Assert.Throws<WebException>(() => new OAuthService("key", "secret").GetRequestToken(HttpMethodType.Post));
+        Assert.Throws<WebException>(() => byPin.GetAccessToken("123456", HttpMethodType.Post));
+        Assert.Equal(new[] { "POST", "POST" }, methods);
     }
 
     [Fact]
@@ -50,6 +58,7 @@ public class OAuthServiceTests
         bob.Retweet(post.ID);
 
         Assert.Contains(post, alice.GetPublicTimeLine());
+        Assert.Contains(post, new OAuthService("key", "secret").GetPublicTimeLine());
         Assert.Equal(alice.LogonUser.ScreenName, bob.GetHomeTimeLine(false).Single(s => s.ID == post.ID).User.ScreenName);
         Assert.DoesNotContain(mention, alice.GetHomeTimeLine());
         Assert.Equal(2, alice.GetUserTimeLine(bob.LogonUser.ScreenName, 30).Count);

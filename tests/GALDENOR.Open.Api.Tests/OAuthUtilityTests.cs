@@ -66,6 +66,6 @@ public class OAuthUtilityTests
         Assert.Null(withParameters.AuthorizationHeader);
         Assert.StartsWith("OAuth ", withParameters.CommitRequest().AuthorizationHeader);
         Assert.Throws<ArgumentException>(() => empty.CommitRequest());
-        Assert.Throws<ArgumentException>(() => OAuthRequest.Create(consumer, null));
+        Assert.Throws<ArgumentException>(() => OAuthRequest.Create(null, token));
     }
 }

@@ -44,12 +44,13 @@ public static class StandInServer
     }
 
     /// <summary>
-    /// A listener on a free loopback port that answers every request with 500.
+    /// A listener on a free loopback port that answers every request with 500, noting the HTTP
+    /// method of each in methods.
     /// </summary>
-    public static Uri Failing()
+    public static Uri Failing(ICollection<string> methods = null)
     {
         var app = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
-        app.Run(http => { http.Response.StatusCode = 500; return Task.CompletedTask; });
+        app.Run(http => { methods?.Add(http.Request.Method); http.Response.StatusCode = 500; return Task.CompletedTask; });
         return Start(app);
     }
 

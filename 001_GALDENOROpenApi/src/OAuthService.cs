@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using System;
 using System.IO;
 using System.Text;
+using System.Globalization;
 
 namespace GALDENOR.Open.Api
 {
@@ -74,6 +75,7 @@ namespace GALDENOR.Open.Api
             string header = OAuthUtility.GenerateAuthorizationHeader(realm, "http://api.t.163.com/oauth/request_token", null, type, Consumer);
             HttpWebRequest request
                 = WebRequest.Create("http://api.t.163.com/oauth/request_token") as HttpWebRequest;
+            request.Method = type == HttpMethodType.Post ? "POST" : "GET";
             request.Headers["Authorization"] = header;
             if (proxy != null)
             {
@@ -91,7 +93,7 @@ namespace GALDENOR.Open.Api
         public string GetAuthorizationURL(string callback)
         {
             return string.Format("{0}?oauth_token={1}&oauth_callback={2}", "http://api.t.163.com/oauth/authenticate", RequestToken.Token
-                , callback);
+                , callback.UrlEncode());
         }
 
         public string GetAuthorizationURL()
@@ -116,6 +118,7 @@ namespace GALDENOR.Open.Api
                 , string.Empty, type, Consumer, RequestToken, verifier);
             HttpWebRequest request
                 = WebRequest.Create("http://api.t.163.com/oauth/access_token") as HttpWebRequest;
+            request.Method = type == HttpMethodType.Post ? "POST" : "GET";
             request.Headers["Authorization"] = header;
             if (proxy != null)
             {
@@ -156,7 +159,7 @@ namespace GALDENOR.Open.Api
 
         public List<Statues> GetPublicTimeLine(bool trimUser = false)
         {
-            OAuthRequest request = requestBase.SetUrl("http://api.t.163.com/statuses/public_timeline.json").AddParameter(new Parameter("trim_user", trimUser ? "true" : "false")).CommitRequest();
+            OAuthRequest request = (requestBase ?? OAuthRequest.Create(Consumer, AccessToken)).SetUrl("http://api.t.163.com/statuses/public_timeline.json").AddParameter(new Parameter("trim_user", trimUser ? "true" : "false")).CommitRequest();
             OAuthResponse response = request.GetResponse();
             if (response.IsSuccess && response.ResponseText != null)
             {
@@ -353,8 +356,8 @@ namespace GALDENOR.Open.Api
                 .SetHttpMethod(HttpMethodType.Post)
                 .SetUrl("http://api.t.163.com/statuses/update.json")
                 .AddParameter(new Parameter("status", statues.Text))
-                .AddParameter(new Parameter("lat", lat.ToString()))
-                .AddParameter(new Parameter("long", longGeo.ToString()))
+                .AddParameter(new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)))
+                .AddParameter(new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)))
                 .AddParameter(new Parameter("vid", vid))
                 .CommitRequest();
 
@@ -530,7 +533,7 @@ namespace GALDENOR.Open.Api
             string header =
                 OAuthUtility.GenerateAuthorizationHeader(realm, "http://api.t.163.com/statuses/upload.json",
                 string.Empty, HttpMethodType.Post,
-                Consumer, AccessToken, realm);
+                Consumer, AccessToken);
             requestWeibo.Headers.Add("Authorization", header);
             string separator
                 = string.Format("--{0}", boundary);
@@ -592,8 +595,11 @@ namespace GALDENOR.Open.Api
             }
             finally
             {
-                requestWeibo.GetResponse().GetResponseStream().Close();
-                reader.Close();
+                if (reader != null)
+                {
+                    requestWeibo.GetResponse().GetResponseStream().Close();
+                    reader.Close();
+                }
                 reader = null;
             }
         }
@@ -761,7 +767,7 @@ namespace GALDENOR.Open.Api
         {
             if (string.IsNullOrWhiteSpace(targetId) && string.IsNullOrWhiteSpace(targetScreenName))
             {
-                throw new ArgumentNullException("target_id 和 target_screen_name 不能同时为空。", "targetId/targetScreenName");
+                throw new ArgumentNullException("targetId/targetScreenName", "target_id 和 target_screen_name 不能同时为空。");
             }
             OAuthRequest request
                 = requestBase
@@ -1199,8 +1205,8 @@ namespace GALDENOR.Open.Api
                 = requestBase
                 .SetHttpMethod(HttpMethodType.Get)
                 .SetUrl("http://api.t.163.com/location/venues.json")
-                .AddParameter(new Parameter("lat", lat.ToString()))
-                .AddParameter(new Parameter("long", longGeo.ToString()))
+                .AddParameter(new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)))
+                .AddParameter(new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)))
                 .AddParameter(new Parameter("count", count.ToString()))
                 .AddParameter(new Parameter("q", q))
                 .CommitRequest();
@@ -1226,8 +1232,8 @@ namespace GALDENOR.Open.Api
                 = requestBase
                 .SetHttpMethod(HttpMethodType.Get)
                 .SetUrl("http://api.t.163.com/statuses/location_timeline.json")
-                .AddParameter(new Parameter("lat", lat.ToString()))
-                .AddParameter(new Parameter("long", longGeo.ToString()))
+                .AddParameter(new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)))
+                .AddParameter(new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)))
                 .AddParameter(new Parameter("vid", vid))
                 .AddParameter(new Parameter("count", count.ToString()))
                 .AddParameter(new Parameter("since_id", sinceId))

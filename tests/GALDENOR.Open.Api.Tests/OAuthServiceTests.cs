@@ -33,6 +33,11 @@ public class OAuthServiceTests
 
         Assert.StartsWith("pin", byPin.LogonUser.ScreenName);
         Assert.StartsWith("callback", byCallback.VerifyCredentials().ScreenName);
+        var methods = new List<string>();
+        WebRequest.DefaultWebProxy = new WebProxy(StandInServer.Failing(methods));
+        Assert.Throws<WebException>(() => new OAuthService("key", "secret").GetRequestToken(HttpMethodType.Post));
+        Assert.Throws<WebException>(() => byPin.GetAccessToken("123456", HttpMethodType.Post));
+        Assert.Equal(new[] { "POST", "POST" }, methods);
     }
 
     [Fact]
@@ -47,6 +52,7 @@ public class OAuthServiceTests
         bob.Retweet(post.ID);
 
         Assert.Contains(post, alice.GetPublicTimeLine());
+        Assert.Contains(post, new OAuthService("key", "secret").GetPublicTimeLine());
         Assert.Equal(alice.LogonUser.ScreenName, bob.GetHomeTimeLine(trimUser: false).Single(s => s.ID == post.ID).User.ScreenName);
         Assert.DoesNotContain(mention, alice.GetHomeTimeLine());
         Assert.Equal(2, alice.GetUserTimeLine(screenName: bob.LogonUser.ScreenName).Count);

@@ -367,11 +367,11 @@ namespace GALDENOR.Open.Api.WP7
                         var hwResponse = (HttpWebResponse)hwRequest.EndGetResponse(o);
                         var response = new OAuthResponse(hwResponse);
 
-                        action(response);
-
-                        // The response is closed only after action returns; if action throws, the
-                        // error goes to HandleErrors and the close is skipped.
+                        // The response is closed before action runs, as OAuthResponse has read it
+                        // all, so it is closed even if action throws.
                         hwResponse.Close();
+
+                        action(response);
 
                     }
                     catch (Exception ex)

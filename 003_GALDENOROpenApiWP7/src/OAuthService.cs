@@ -4,6 +4,7 @@ using System.Net;
 using System.Linq;
 using System.Windows;
 using System.Text;
+using System.Globalization;
 using System.Security.Cryptography;
 using Newtonsoft.Json;
 using GALDENOR.Open.Api.Model;
@@ -13,7 +14,24 @@ namespace GALDENOR.Open.Api.WP7
 {
     public class OAuthService
     {
-        OAuthRequest requestBase;
+        OAuthRequest requestBaseValue;
+
+        /// <summary>
+        /// Made on first use once Consumer and AccessToken are both set, so that a service made with
+        /// the parameterless constructor and given them afterwards can call the API.
+        /// </summary>
+        OAuthRequest requestBase
+        {
+            get
+            {
+                if (Consumer != null && AccessToken != null && requestBaseValue == null)
+                {
+                    requestBaseValue = OAuthRequest.Create(this.Consumer, this.AccessToken).SetRealm(realm).SetHttpMethod(HttpMethodType.Get);
+                }
+                return requestBaseValue;
+            }
+            set { requestBaseValue = value; }
+        }
         
         internal RequestToken RequestToken { get; set; }
         
@@ -89,6 +107,7 @@ namespace GALDENOR.Open.Api.WP7
             var AuthHeader = OAuthUtility.GenerateAuthorizationHeader(realm, url, null, type, consumer, null);
 
             HttpWebRequest myHttpWebRequest = (HttpWebRequest)WebRequest.Create(url);
+            myHttpWebRequest.Method = type == HttpMethodType.Post ? "POST" : "GET";
             myHttpWebRequest.Headers["Authorization"] = AuthHeader;
             try
             {
@@ -127,7 +146,7 @@ namespace GALDENOR.Open.Api.WP7
         /// <returns></returns>
         public string GetAuthorizationURL(string callback)
         {
-            return string.Format("{0}?oauth_token={1}&oauth_callback={2}", "http://api.t.163.com/oauth/authenticate", this.RequestToken.Token, callback);
+            return string.Format("{0}?oauth_token={1}&oauth_callback={2}", "http://api.t.163.com/oauth/authenticate", this.RequestToken.Token, callback.UrlEncode());
         }
         /// <summary>
         /// 非回调链接
@@ -157,6 +176,7 @@ namespace GALDENOR.Open.Api.WP7
 
 
             HttpWebRequest myHttpWebRequest = (HttpWebRequest)WebRequest.Create(url);
+            myHttpWebRequest.Method = type == HttpMethodType.Post ? "POST" : "GET";
             myHttpWebRequest.Headers["Authorization"] = AuthHeader;
             try
             {
@@ -215,6 +235,10 @@ namespace GALDENOR.Open.Api.WP7
                         LogonUser = JsonConvert.DeserializeObject<Users>(response.ResponseText);
                         
                         action(LogonUser);
+                    }
+                    else
+                    {
+                        HandleErrors(new Exception("核实登录用户身份出错。"), fail);
                     }
                 }, fail);
             }
@@ -421,8 +445,8 @@ namespace GALDENOR.Open.Api.WP7
                                     .SetHttpMethod(HttpMethodType.Post)
                                     .SetUrl("http://api.t.163.com/statuses/update.json")//发布一条微博信息
                                     .AddParameter(new Parameter("status", statues.Text))
-                                    .AddParameter(new Parameter("lat", lat.ToString()))
-                                    .AddParameter(new Parameter("long", longGeo.ToString()))
+                                    .AddParameter(new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)))
+                                    .AddParameter(new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)))
                                     .AddParameter(new Parameter("vid", vid))
                                     .CommitRequest();
             request.GetResponse(action, fail);
@@ -559,7 +583,7 @@ namespace GALDENOR.Open.Api.WP7
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
             httpWebRequest.AllowReadStreamBuffering = true;
             httpWebRequest.Method = "POST";
-            var AuthHeader = OAuthUtility.GenerateAuthorizationHeader(realm, url, string.Empty, HttpMethodType.Post, this.Consumer, this.AccessToken, realm);
+            var AuthHeader = OAuthUtility.GenerateAuthorizationHeader(realm, url, string.Empty, HttpMethodType.Post, this.Consumer, this.AccessToken);
             httpWebRequest.Headers["Authorization"] = AuthHeader;
 
             //准备写入
@@ -574,14 +598,16 @@ namespace GALDENOR.Open.Api.WP7
             sb.AppendLine(this.Consumer.ConsumerKey);
             sb.AppendLine(beginBoundary);
             string data = string.Format("Content-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"", "pic", fileName);
-            string imageString = Encoding.GetEncoding("iso-8859-1").GetString(image, 0, image.Length);
+            // Each byte stands as the char of the same value and back again, as iso-8859-1 would
+            // give, since the phone has no encoding but the UTF ones.
+            string imageString = new string(image.Select(b => (char)b).ToArray());
             sb.AppendLine(data);
             sb.AppendLine("Content-Type: application/octet-stream; charset=UTF-8");
             sb.AppendLine("Content-Transfer-Encoding: binary");
             sb.AppendLine();
             sb.AppendLine(imageString);
             sb.AppendLine(endBoundary);
-            byte[] bytes = Encoding.GetEncoding("iso-8859-1").GetBytes(sb.ToString());
+            byte[] bytes = sb.ToString().Select(c => (byte)c).ToArray();
             try
             {
                 httpWebRequest.BeginGetRequestStream((p) =>
@@ -600,8 +626,8 @@ namespace GALDENOR.Open.Api.WP7
                                 HttpWebRequest myHttpWebRequest1 = o.AsyncState as HttpWebRequest;
                                 HttpWebResponse reponse = myHttpWebRequest1.EndGetResponse(o) as HttpWebResponse;
                                 OAuthResponse oresponse = new OAuthResponse(reponse);
-                                action(oresponse);
                                 reponse.Close();
+                                action(oresponse);
                             }
                             catch (Exception ex)
                             {
@@ -643,6 +669,10 @@ namespace GALDENOR.Open.Api.WP7
                     {
                         JObject jojb = JObject.Parse(up.ResponseText);
                         this.Update(action, fail, new Statues() { Text = text + jojb["upload_image_url"].Value<string>() }, lat, longGeo, vid);
+                    }
+                    else
+                    {
+                        HandleErrors(new Exception("上传图片出错。"), fail);
                     }
                 }, fail, fileName, image);
         }
@@ -771,7 +801,7 @@ namespace GALDENOR.Open.Api.WP7
 
             if (string.IsNullOrWhiteSpace(targetId) && string.IsNullOrWhiteSpace(targetScreenName))
             {
-                throw new ArgumentNullException("target_id 和 target_screen_name 不能同时为空。", "targetId/targetScreenName");
+                throw new ArgumentNullException("targetId/targetScreenName", "target_id 和 target_screen_name 不能同时为空。");
             }
 
             OAuthRequest request = requestBase
@@ -965,6 +995,10 @@ namespace GALDENOR.Open.Api.WP7
                                             .CommitRequest();
                         request1.GetResponse(action, fail);
                     }
+                    else
+                    {
+                        HandleErrors(new Exception("上传图片出错。"), fail);
+                    }
                 }, fail, fileName, imageData);
         }
 
@@ -1118,8 +1152,8 @@ namespace GALDENOR.Open.Api.WP7
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
                                     .SetUrl("http://api.t.163.com/location/venues.json")
-                                    .AddParameter(new Parameter("lat", lat.ToString()))
-                                    .AddParameter(new Parameter("long", longGeo.ToString()))
+                                    .AddParameter(new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)))
+                                    .AddParameter(new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)))
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("q", q))
                                     .CommitRequest();
@@ -1141,8 +1175,8 @@ namespace GALDENOR.Open.Api.WP7
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
                                     .SetUrl("http://api.t.163.com/statuses/location_timeline.json")
-                                    .AddParameter(new Parameter("lat", lat.ToString()))
-                                    .AddParameter(new Parameter("long", longGeo.ToString()))
+                                    .AddParameter(new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)))
+                                    .AddParameter(new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)))
                                     .AddParameter(new Parameter("vid", vid))
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("since_id", sinceId))

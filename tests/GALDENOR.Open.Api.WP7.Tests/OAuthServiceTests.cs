@@ -49,6 +49,8 @@ public class OAuthServiceTests
 
         Assert.StartsWith("alice", alice.LogonUser.ScreenName);
         Assert.Equal(alice.LogonUser, Wait<Users>(again.VerifyCredentials));
+        var restored = new OAuthService { Consumer = alice.Consumer, AccessToken = alice.AccessToken };
+        Assert.Equal(alice.LogonUser, Json<Users>((ok, fail) => restored.UserShow(ok, fail, alice.LogonUser.ScreenName)));
     }
 
     [Fact]

@@ -49,8 +49,6 @@ namespace GALDENOR.Open.Api.Model
             {
                 return _createdAt;
             }
-            // This setter raises no PropertyChanged, so views bound to CreatedAt don't refresh
-            // when it changes after binding.
             set
             {
                 // The guard skips the change event when the value is unchanged. For strings, !=
@@ -58,6 +56,7 @@ namespace GALDENOR.Open.Api.Model
                 if (value != _createdAt)
                 {
                     _createdAt = value;
+                    OnPropertyChanged("CreatedAt");
                 }
 
             }
@@ -494,8 +493,7 @@ namespace GALDENOR.Open.Api.Model
         
         
         /// <summary>
-        /// Equality rests on ID alone. If the other status has a null ID, status.ID.Equals throws
-        /// NullReferenceException instead of returning false.
+        /// Equality rests on ID alone; a null ID equals only a null ID.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -505,12 +503,11 @@ namespace GALDENOR.Open.Api.Model
                 return false;
             }
             // String.Equals is ordinal and case-sensitive, so IDs must match exactly.
-            return status.ID.Equals(ID);
+            return string.Equals(status.ID, ID);
         }
 
         /// <summary>
-        /// A typed overload for callers holding a Statues. Here this instance's ID is the receiver,
-        /// so a null ID on this side throws.
+        /// A typed overload for callers holding a Statues.
         /// </summary>
         public bool Equals(Statues status)
         {
@@ -518,17 +515,16 @@ namespace GALDENOR.Open.Api.Model
             {
                 return false;
             }
-            return ID.Equals(status.ID);
+            return string.Equals(ID, status.ID);
         }
 
         /// <summary>
-        /// Throws if ID is null, so every status needs an ID before it goes into a hashed
-        /// collection. Changing ID while it is in one leaves it under the old hash and lookups miss
-        /// it.
+        /// A null ID gives 0. Changing ID while the status is in a hashed collection leaves it under
+        /// the old hash and lookups miss it.
         /// </summary>
         public override int GetHashCode()
         {
-            return ID.GetHashCode();
+            return ID == null ? 0 : ID.GetHashCode();
         }
 
         /// <summary>

@@ -512,17 +512,16 @@ namespace GALDENOR.Open.Api.Model
             {
                 return _reason;
             }
-            // Unlike every other property, this setter raises no change notice, so a bound screen
-            // keeps the value it read when it bound.
             set
             {
                 _reason = value;
+                OnPropertyChanged("Reason");
             }
         }
 
         /// <summary>
-        /// Two users are equal when their IDs are equal, whatever their other fields hold. Here
-        /// Equals is called on the argument's ID, so that ID must be non-null or the call throws.
+        /// Two users are equal when their IDs are equal, whatever their other fields hold; a null ID
+        /// equals only a null ID.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -531,12 +530,11 @@ namespace GALDENOR.Open.Api.Model
             {
                 return false;
             }
-            return item.ID.Equals(ID);
+            return string.Equals(item.ID, ID);
         }
 
         /// <summary>
         /// This overload is picked over the object one when the argument's static type is Users.
-        /// Here this instance's ID must be non-null instead.
         /// </summary>
         public bool Equals(Users user)
         {
@@ -544,16 +542,16 @@ namespace GALDENOR.Open.Api.Model
             {
                 return false;
             }
-            return ID.Equals(user.ID);
+            return string.Equals(ID, user.ID);
         }
 
         /// <summary>
         /// This matches Equals: the same ID gives the same hash, so sets and dictionaries treat
-        /// copies from different replies as one user. A null ID throws here.
+        /// copies from different replies as one user. A null ID gives 0.
         /// </summary>
         public override int GetHashCode()
         {
-            return ID.GetHashCode();
+            return ID == null ? 0 : ID.GetHashCode();
         }
 
         /// <summary>

@@ -28,12 +28,12 @@ namespace GALDENOR.Open.Api.WebSample
             }
 
             //开启授权回调
-            if (!IsPostBack && !string.IsNullOrEmpty(Request.QueryString["oauth_token"]))
+            // Relies on line 19 having restored the service from session; if the session expired,
+            // the callback is passed over and the login button stays, to sign in again.
+            if (!IsPostBack && oauthService != null && !string.IsNullOrEmpty(Request.QueryString["oauth_token"]))
             {
                 try
                 {
-                    // Relies on line 19 having restored the service from session; if the session
-                    // expired, oauthService is null here.
                     oauthService.GetAccessToken(Request.QueryString["oauth_verifier"]);
                     // Stored again after the exchange so that later postbacks reuse the access
                     // token.

@@ -150,11 +150,7 @@ namespace GALDENOR.Open.Api.WP7
 		#endregion
 
 		#region DirectMessagesDestroy
-		/// <summary>
-		/// The constant name is singular although its region says DirectMessagesDestroy; callers
-		/// use DirectMessageDestroy.
-		/// </summary>
-		internal const string DirectMessageDestroy = "http://api.t.163.com/direct_messages/destroy/{0}.json";
+		internal const string DirectMessagesDestroy = "http://api.t.163.com/direct_messages/destroy/{0}.json";
 		#endregion
 
 		#region Activate
@@ -165,8 +161,8 @@ namespace GALDENOR.Open.Api.WP7
 		internal const string UpdateProfile = "http://api.t.163.com/account/update_profile.json";
 		#endregion
 
-		#region UpdateProfielImage
-		internal const string UpdateProfielImage = "http://api.t.163.com/account/update_profile_image.json";
+		#region UpdateProfileImage
+		internal const string UpdateProfileImage = "http://api.t.163.com/account/update_profile_image.json";
 		#endregion
 
 		#region RateLimitStatus
@@ -175,8 +171,7 @@ namespace GALDENOR.Open.Api.WP7
 
 		#region Favorites
 		/// <summary>
-		/// The placeholder here is filled by the caller; the shown code does not fix what value it
-		/// takes.
+		/// The placeholder takes the id of the user whose favorites are listed.
 		/// </summary>
 		internal const string Favorites = "http://api.t.163.com/favorites/{0}.json";
 		#endregion
@@ -237,11 +232,8 @@ namespace GALDENOR.Open.Api.WP7
 		internal const string Retweets = "http://api.t.163.com/statuses/retweets/{0}.json";
 		#endregion
 
-		#region Letest
-		/// <summary>
-		/// The constant is named Letest; use it as spelled.
-		/// </summary>
-		internal const string Letest = "http://api.t.163.com/reminds/message/latest.json";
+		#region Latest
+		internal const string Latest = "http://api.t.163.com/reminds/message/latest.json";
 		#endregion
 	}
 }

@@ -102,7 +102,7 @@ namespace GALDENOR.Open.Api.WP7
 
             
             //请求地址
-            string url = "http://api.t.163.com/oauth/request_token";
+            string url = Urls.RequestToken;
 
             var AuthHeader = OAuthUtility.GenerateAuthorizationHeader(realm, url, null, type, consumer, null);
 
@@ -146,7 +146,7 @@ namespace GALDENOR.Open.Api.WP7
         /// <returns></returns>
         public string GetAuthorizationURL(string callback)
         {
-            return string.Format("{0}?oauth_token={1}&oauth_callback={2}", "http://api.t.163.com/oauth/authenticate", this.RequestToken.Token, callback.UrlEncode());
+            return string.Format("{0}?oauth_token={1}&oauth_callback={2}", Urls.Authenticate, this.RequestToken.Token, callback.UrlEncode());
         }
         /// <summary>
         /// 非回调链接
@@ -154,7 +154,7 @@ namespace GALDENOR.Open.Api.WP7
         /// <returns></returns>
         public string GetAuthorizationURL()
         {
-            return string.Format("{0}?oauth_token={1}&client_type=mobile", "http://api.t.163.com/oauth/authorize", this.RequestToken.Token);
+            return string.Format("{0}?oauth_token={1}&client_type=mobile", Urls.Authorize, this.RequestToken.Token);
         }
 
         public void GetAccessToken(string verifier, Action<AccessToken> action, Action<Exception> fail)
@@ -171,7 +171,7 @@ namespace GALDENOR.Open.Api.WP7
         public void GetAccessToken(string verifier, HttpMethodType type, Action<AccessToken> action, Action<Exception> fail)
         {
             this.Verifier = verifier;
-            string url = "http://api.t.163.com/oauth/access_token";
+            string url = Urls.AccessToken;
             var AuthHeader = OAuthUtility.GenerateAuthorizationHeader(realm, url, string.Empty, type, this.Consumer, this.RequestToken, verifier);
 
 
@@ -225,7 +225,7 @@ namespace GALDENOR.Open.Api.WP7
             {
                 OAuthRequest request = OAuthRequest.Create(Consumer, AccessToken)
                                                     .SetHttpMethod(HttpMethodType.Get)
-                                                    .SetUrl("http://api.t.163.com/account/verify_credentials.json")
+                                                    .SetUrl(Urls.VerifyCredential)
                                                     .CommitRequest();
 
                 request.GetResponse(response =>
@@ -253,7 +253,7 @@ namespace GALDENOR.Open.Api.WP7
         public void GetPublicTimeLine(Action<OAuthResponse> action, Action<Exception> fail, bool trimUser = false)
         {
             OAuthRequest request = requestBase
-                                    .SetUrl("http://api.t.163.com/statuses/public_timeline.json")
+                                    .SetUrl(Urls.PublicTimeLine)
                                     .AddParameter(new Parameter("trim_user", trimUser ? "true" : "false"))
                                     .CommitRequest();
 
@@ -277,7 +277,7 @@ namespace GALDENOR.Open.Api.WP7
             }
 
             OAuthRequest request = requestBase
-                                    .SetUrl("http://api.t.163.com/statuses/home_timeline.json")//获取家族时间线
+                                    .SetUrl(Urls.HomeTimeLine)//获取家族时间线
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("trim_user", trimUser ? "true" : "false"))
                                     .AddParameter(new Parameter("since_id", sinceId))
@@ -296,7 +296,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl(string.Format("http://api.t.163.com/statuses/retweets/{0}.json", id))
+                                    .SetUrl(string.Format(Urls.Retweets, id))
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("since_id", sinceId))
                                     .AddParameter(new Parameter("max_id", maxId))
@@ -322,7 +322,7 @@ namespace GALDENOR.Open.Api.WP7
             }
 
             OAuthRequest request = requestBase
-                                    .SetUrl("http://api.t.163.com/statuses/mentions.json")//获取@当前用户的最新微博时间线
+                                    .SetUrl(Urls.Mentions)//获取@当前用户的最新微博时间线
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("trim_user", trimUser ? "true" : "false"))
                                     .AddParameter(new Parameter("since_id", sinceId))
@@ -346,7 +346,7 @@ namespace GALDENOR.Open.Api.WP7
         public void GetUserTimeLine(Action<OAuthResponse> action, Action<Exception> fail, string userId = "", string name = "", string screenName = "", bool trimUser = true, int count = 30, string sinceId = "", string maxId = "")
         {
             OAuthRequest request = requestBase
-                                    .SetUrl("http://api.t.163.com/statuses/user_timeline.json")//用户发布的微博信息列表
+                                    .SetUrl(Urls.UserTimeLine)//用户发布的微博信息列表
                                     .AddParameter(new Parameter("name", name))
                                     .AddParameter(new Parameter("screen_name", screenName))
                                     .AddParameter(new Parameter("user_id", userId))
@@ -373,7 +373,7 @@ namespace GALDENOR.Open.Api.WP7
             }
 
             OAuthRequest request = requestBase
-                                    .SetUrl("http://api.t.163.com/statuses/retweets_of_me.json")//获取转发过个人微博的用户及转发内容列表
+                                    .SetUrl(Urls.RetweetsOfMe)//获取转发过个人微博的用户及转发内容列表
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("since_id", sinceId))
                                     .CommitRequest();
@@ -396,7 +396,7 @@ namespace GALDENOR.Open.Api.WP7
                 throw new ArgumentException("最大数量为200条", "count");
             }
             OAuthRequest request = requestBase
-                                    .SetUrl("http://api.t.163.com/statuses/comments_by_me.json")//发出的评论
+                                    .SetUrl(Urls.CommentsByMe)//发出的评论
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("trim_user", trimUser ? "true" : "false"))
                                     .AddParameter(new Parameter("since_id", sinceId))
@@ -421,7 +421,7 @@ namespace GALDENOR.Open.Api.WP7
                 throw new ArgumentException("最大数量为200条", "count");
             }
             OAuthRequest request = requestBase
-                                    .SetUrl("http://api.t.163.com/statuses/comments_to_me.json")//收到的评论
+                                    .SetUrl(Urls.CommentsToMe)//收到的评论
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("trim_user", trimUser ? "true" : "false"))
                                     .AddParameter(new Parameter("since_id", sinceId))
@@ -443,7 +443,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl("http://api.t.163.com/statuses/update.json")//发布一条微博信息
+                                    .SetUrl(Urls.UpdateStatues)//发布一条微博信息
                                     .AddParameter(new Parameter("status", statues.Text))
                                     .AddParameter(new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)))
                                     .AddParameter(new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)))
@@ -465,7 +465,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl("http://api.t.163.com/statuses/reply.json")//回复一条微博消息
+                                    .SetUrl(Urls.Reply)//回复一条微博消息
                                     .AddParameter(new Parameter("id", id))
                                     .AddParameter(new Parameter("status", statues.Text))
                                     .AddParameter(new Parameter("is_retweet", isRetweet))
@@ -487,7 +487,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl(string.Format("http://api.t.163.com/statuses/retweet/{0}.json", id))//转发一条微博
+                                    .SetUrl(string.Format(Urls.Retweet, id))//转发一条微博
                                     .AddParameter(new Parameter("id", id))
                                     .AddParameter(new Parameter("status", statues == null ? "转发微博" : statues.Text))
                                     .AddParameter(new Parameter("is_comment", isComment))
@@ -506,7 +506,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl(string.Format("http://api.t.163.com/statuses/show/{0}.json", id))//获取单条微博信息
+                                    .SetUrl(string.Format(Urls.Show, id))//获取单条微博信息
                                     .AddParameter(new Parameter("id", id))
                                     .CommitRequest();
             request.GetResponse(action, fail);
@@ -526,7 +526,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                             .SetHttpMethod(HttpMethodType.Get)
-                            .SetUrl(string.Format("http://api.t.163.com/statuses/comments/{0}.json", id))//获取某微博的评论列表
+                            .SetUrl(string.Format(Urls.Comments, id))//获取某微博的评论列表
                             .AddParameter(new Parameter("since_id", sinceId))
                             .AddParameter(new Parameter("max_id", maxId))
                             .AddParameter(new Parameter("count", count.ToString()))
@@ -546,7 +546,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl(string.Format("http://api.t.163.com/statuses/destroy/{0}.json", id))
+                                    .SetUrl(string.Format(Urls.Destroy, id))
                                     .CommitRequest();
             request.GetResponse(action, fail);
         }
@@ -562,7 +562,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl(string.Format("http://api.t.163.com/statuses/{0}/retweeted_by.json", id))//获取某条微博的转发用户
+                                    .SetUrl(string.Format(Urls.RetweetedBy, id))//获取某条微博的转发用户
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .CommitRequest();
             request.GetResponse(action, fail);
@@ -578,7 +578,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             //边界符
             var boundary = Guid.NewGuid().ToString();
-            string url = "http://api.t.163.com/statuses/upload.json";
+            string url = Urls.Upload;
 
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
             httpWebRequest.AllowReadStreamBuffering = true;
@@ -689,7 +689,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/users/show.json")
+                                    .SetUrl(Urls.UserShow)
                                     .AddParameter(new Parameter("id", id))
                                     .AddParameter(new Parameter("screen_name", screen_name))
                                     .AddParameter(new Parameter("name", name))
@@ -709,7 +709,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/statuses/friends.json")
+                                    .SetUrl(Urls.Friends)
                                     .AddParameter(new Parameter("user_id", userId))
                                     .AddParameter(new Parameter("screen_name", screenName))
                                     .AddParameter(new Parameter("cursor", cursor.ToString()))
@@ -728,7 +728,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/statuses/followers.json")
+                                    .SetUrl(Urls.Followers)
                                     .AddParameter(new Parameter("user_id", userId))
                                     .AddParameter(new Parameter("screen_name", screenName))
                                     .AddParameter(new Parameter("cursor", cursor.ToString()))
@@ -746,7 +746,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/users/suggestions.json")
+                                    .SetUrl(Urls.Suggestions)
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("trim_user", trimUser ? "true" : "false"))
                                     .CommitRequest();
@@ -763,7 +763,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                 .SetHttpMethod(HttpMethodType.Get)
-                                .SetUrl("http://api.t.163.com/users/suggestions_i_followers.json")
+                                .SetUrl(Urls.SuggestionsIFollowers)
                                 .AddParameter(new Parameter("cursor", cursor))
                                 .AddParameter(new Parameter("trim_user", trimUser ? "true" : "false"))
                                 .CommitRequest();
@@ -780,7 +780,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl("http://api.t.163.com/friendships/create.json")
+                                    .SetUrl(Urls.FriendshipCreate)
                                     .AddParameter(new Parameter("user_id", userId))
                                     .AddParameter(new Parameter("screen_name", screenName))
                                     .CommitRequest();
@@ -806,7 +806,7 @@ namespace GALDENOR.Open.Api.WP7
 
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/friendships/show.json")
+                                    .SetUrl(Urls.FriendshipShow)
                                     .AddParameter(new Parameter("source_id", sourceId))
                                     .AddParameter(new Parameter("source_screen_name", sourceScreenName))
                                     .AddParameter(new Parameter("target_id", targetId))
@@ -825,7 +825,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl("http://api.t.163.com/friendships/destroy.json")
+                                    .SetUrl(Urls.FriendshipDestroy)
                                     .AddParameter(new Parameter("user_id", userId))
                                     .AddParameter(new Parameter("screen_name", screenName))
                                     .CommitRequest();
@@ -842,7 +842,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/statuses/topRetweets.json")
+                                    .SetUrl(Urls.TopRetweets)
                                     .AddParameter(new Parameter("type", type))
                                     .AddParameter(new Parameter("size", size.ToString()))
                                     .CommitRequest();
@@ -857,7 +857,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/trends/recommended.json")
+                                    .SetUrl(Urls.TrendsRecommended)
                                     .CommitRequest();
             request.GetResponse(action, fail);
         }
@@ -872,7 +872,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/direct_messages.json")
+                                    .SetUrl(Urls.DirectMessages)
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("since_id", sinceId))
                                     .CommitRequest();
@@ -889,7 +889,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/direct_messages/sent.json")
+                                    .SetUrl(Urls.DirectMessagesSent)
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("since_id", sinceId))
                                     .CommitRequest();
@@ -906,7 +906,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl("http://api.t.163.com/direct_messages/new.json")
+                                    .SetUrl(Urls.DirectMessagesNew)
                                     .AddParameter(new Parameter("user", userName))
                                     .AddParameter(new Parameter("text", text))
                                     .CommitRequest();
@@ -922,7 +922,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl(string.Format("http://api.t.163.com/direct_messages/destroy/{0}.json", id))
+                                    .SetUrl(string.Format(Urls.DirectMessagesDestroy, id))
                                     .CommitRequest();
             request.GetResponse(action, fail);
         }
@@ -939,7 +939,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl("http://api.t.163.com/account/activate.json")
+                                    .SetUrl(Urls.Activate)
                                     .AddParameter(new Parameter("nick_name", nikeName))
                                     .AddParameter(new Parameter("real_name", realName))
                                     .AddParameter(new Parameter("mobile", mobile))
@@ -961,7 +961,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl("http://api.t.163.com/account/update_profile.json")
+                                    .SetUrl(Urls.UpdateProfile)
                                     .AddParameter(new Parameter("nick_name", nikeName))
                                     .AddParameter(new Parameter("real_name", realName))
                                     .AddParameter(new Parameter("description", description))
@@ -990,7 +990,7 @@ namespace GALDENOR.Open.Api.WP7
                         var obj = JsonConvert.DeserializeAnonymousType(up.ResponseText, anonymousType);
                         OAuthRequest request1 = requestBase
                                             .SetHttpMethod(HttpMethodType.Post)
-                                            .SetUrl("http://api.t.163.com/account/update_profile_image.json")
+                                            .SetUrl(Urls.UpdateProfileImage)
                                             .AddParameter(new Parameter("image", obj.upload_image_url))
                                             .CommitRequest();
                         request1.GetResponse(action, fail);
@@ -1011,7 +1011,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/reminds/message/latest.json")
+                                    .SetUrl(Urls.Latest)
                                     .CommitRequest();
             request.GetResponse(action, fail);
         }
@@ -1024,7 +1024,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/account/rate_limit_status.json")
+                                    .SetUrl(Urls.RateLimitStatus)
                                     .CommitRequest();
             request.GetResponse(action, fail);
         }
@@ -1040,7 +1040,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl(string.Format("http://api.t.163.com/favorites/{0}.json", id))
+                                    .SetUrl(string.Format(Urls.Favorites, id))
                                     .AddParameter(new Parameter("count", count.ToString()))
                                     .AddParameter(new Parameter("since_id", sinceId))
                                     .CommitRequest();
@@ -1056,7 +1056,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl(string.Format("http://api.t.163.com/favorites/create/{0}.json", id))
+                                    .SetUrl(string.Format(Urls.FavoritesCreate, id))
                                     .CommitRequest();
             request.GetResponse(action, fail);
         }
@@ -1070,7 +1070,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl(string.Format("http://api.t.163.com/favorites/destroy/{0}.json", id))
+                                    .SetUrl(string.Format(Urls.FavoritesDestroy, id))
                                     .CommitRequest();
             request.GetResponse(action, fail);
         }
@@ -1085,7 +1085,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl("http://api.t.163.com/blocks/create.json")
+                                    .SetUrl(Urls.BlocksCreate)
                                     .AddParameter(new Parameter("user_id", userId))
                                     .AddParameter(new Parameter("screen_name", screenName))
                                     .CommitRequest();
@@ -1102,7 +1102,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl("http://api.t.163.com/blocks/destroy.json")
+                                    .SetUrl(Urls.BlocksDestroy)
                                     .AddParameter(new Parameter("user_id", userId))
                                     .AddParameter(new Parameter("screen_name", screenName))
                                     .CommitRequest();
@@ -1119,7 +1119,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Post)
-                                    .SetUrl("http://api.t.163.com/blocks/exists.json")
+                                    .SetUrl(Urls.BlocksExists)
                                     .AddParameter(new Parameter("user_id", userId))
                                     .AddParameter(new Parameter("screen_name", screenName))
                                     .CommitRequest();
@@ -1134,7 +1134,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/blocks/blocking.json")
+                                    .SetUrl(Urls.BlocksBlocking)
                                     .CommitRequest();
             request.GetResponse(action, fail);
         }
@@ -1151,7 +1151,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/location/venues.json")
+                                    .SetUrl(Urls.Venues)
                                     .AddParameter(new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)))
                                     .AddParameter(new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)))
                                     .AddParameter(new Parameter("count", count.ToString()))
@@ -1174,7 +1174,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/statuses/location_timeline.json")
+                                    .SetUrl(Urls.LocationTimeLine)
                                     .AddParameter(new Parameter("lat", lat.ToString(CultureInfo.InvariantCulture)))
                                     .AddParameter(new Parameter("long", longGeo.ToString(CultureInfo.InvariantCulture)))
                                     .AddParameter(new Parameter("vid", vid))
@@ -1196,7 +1196,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/search.json")
+                                    .SetUrl(Urls.Search)
                                     .AddParameter(new Parameter("q", q))
                                     .AddParameter(new Parameter("page", page.ToString()))
                                     .AddParameter(new Parameter("per_page", perPage.ToString()))
@@ -1216,7 +1216,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/statuses/search.json")
+                                    .SetUrl(Urls.StatuesSearch)
                                     .AddParameter(new Parameter("q", q))
                                     .AddParameter(new Parameter("page", page.ToString()))
                                     .AddParameter(new Parameter("per_page", perPage.ToString()))
@@ -1236,7 +1236,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             OAuthRequest request = requestBase
                                     .SetHttpMethod(HttpMethodType.Get)
-                                    .SetUrl("http://api.t.163.com/users/search.json")
+                                    .SetUrl(Urls.UserSearch)
                                     .AddParameter(new Parameter("q", q))
                                     .AddParameter(new Parameter("page", page.ToString()))
                                     .AddParameter(new Parameter("per_page", perPage.ToString()))

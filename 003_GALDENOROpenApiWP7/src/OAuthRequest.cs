@@ -137,8 +137,7 @@ namespace GALDENOR.Open.Api.WP7
     {
         internal static OAuthRequest SetRealm(this OAuthRequest req, string realm)
         {
-            var tmpReq = req;
-            var newReq = tmpReq.Copy();
+            var newReq = req.Copy();
             newReq.Realm = realm;
             return newReq;
         }
@@ -151,8 +150,7 @@ namespace GALDENOR.Open.Api.WP7
         /// <returns>OAuthRequest实例</returns>
         internal static OAuthRequest SetUrl(this OAuthRequest req, string url)
         {
-            var tmpReq = req;
-            var newReq = tmpReq.Copy();
+            var newReq = req.Copy();
             newReq.RequestUrl = url;
             return newReq;
         }
@@ -166,8 +164,7 @@ namespace GALDENOR.Open.Api.WP7
         /// <returns>OAuthRequest实例</returns>
         internal static OAuthRequest SetHttpMethod(this OAuthRequest req, HttpMethodType type)
         {
-            var tmpReq = req;
-            var newReq = tmpReq.Copy();
+            var newReq = req.Copy();
             newReq.MethodType = type;
             return newReq;
         }
@@ -183,8 +180,7 @@ namespace GALDENOR.Open.Api.WP7
         {
             // Parameters with a null or empty value are dropped, so an optional argument can be
             // passed unconditionally.
-            var tmpReq = req;
-            var newReq = tmpReq.Copy();
+            var newReq = req.Copy();
             foreach (Parameter p in args)
             {
                 if(!string.IsNullOrEmpty(p.Value))
@@ -196,8 +192,7 @@ namespace GALDENOR.Open.Api.WP7
 
         internal static OAuthRequest ClearParameter(this OAuthRequest req)
         {
-            var tmpReq = req;
-            var newReq = tmpReq.Copy();
+            var newReq = req.Copy();
             newReq.ParameterList.Clear();
             return newReq;
         }
@@ -207,8 +202,7 @@ namespace GALDENOR.Open.Api.WP7
         /// </summary>
         internal static OAuthRequest RemoveParameter(this OAuthRequest req, string parameterKey)
         {
-            var tmpReq = req;
-            var newReq = tmpReq.Copy();
+            var newReq = req.Copy();
             // Materialized with ToList first because removing while enumerating the live list
             // would throw.
             var item = newReq.ParameterList.Where(p => parameterKey == p.Key).ToList();
@@ -229,25 +223,23 @@ namespace GALDENOR.Open.Api.WP7
         /// <returns></returns>
         internal static OAuthRequest CommitRequest(this OAuthRequest req)
         {
-            var tmpReq = req;
-
             // Throws before signing when no URL has been set.
-            if (string.IsNullOrEmpty(tmpReq.RequestUrl))
+            if (string.IsNullOrEmpty(req.RequestUrl))
             {
                 throw new ArgumentException("未设置提交请求的地址");
             }
 
-           var newReq= tmpReq.Copy();
+           var newReq= req.Copy();
 
             newReq.AuthorizationHeader = OAuthUtility.GenerateAuthorizationHeader(
-                                        tmpReq.Realm,
-                                        tmpReq.RequestUrl,
+                                        req.Realm,
+                                        req.RequestUrl,
                                         null,
-                                        tmpReq.MethodType,
-                                        tmpReq.Consumer,
-                                        tmpReq.AccessToken,
+                                        req.MethodType,
+                                        req.Consumer,
+                                        req.AccessToken,
                                         null,
-                                        tmpReq.Parameters);
+                                        req.Parameters);
 
             return newReq;
 
@@ -263,39 +255,37 @@ namespace GALDENOR.Open.Api.WP7
         /// <param name="fail"></param>
         internal static void GetResponse(this OAuthRequest req, Action<OAuthResponse> action, Action<Exception> fail)
         {
-            OAuthRequest tmpReq = req;
-
             HttpWebRequest hwRequest = null;
-            if (tmpReq.MethodType == HttpMethodType.Get)
+            if (req.MethodType == HttpMethodType.Get)
             {
-                string url = tmpReq.RequestUrl;
+                string url = req.RequestUrl;
                 // For GET the parameters travel in the query string; with none, the bare URL is
                 // used with no trailing question mark.
-                if (tmpReq.Parameters.Count > 0)
+                if (req.Parameters.Count > 0)
                 {
                     url = url + "?";
                 }
 
                 // Example: parameters count=20 and since_id=5 give url?count=20&since_id=5, with
                 // each value URL encoded.
-                url = url + string.Join("&", tmpReq.Parameters.Select(p => p.Key + "=" + p.Value.UrlEncode()).ToArray());
+                url = url + string.Join("&", req.Parameters.Select(p => p.Key + "=" + p.Value.UrlEncode()).ToArray());
 
                 hwRequest = WebRequest.Create(url) as HttpWebRequest;
                 hwRequest.Method = "GET";
             }
             else
             {
-                hwRequest = WebRequest.Create(tmpReq.RequestUrl) as HttpWebRequest;
+                hwRequest = WebRequest.Create(req.RequestUrl) as HttpWebRequest;
                 hwRequest.Method = "POST";
                 hwRequest.ContentType = "application/x-www-form-urlencoded";
 
             }
 
 
-            hwRequest.Headers["Authorization"] = tmpReq.AuthorizationHeader;
+            hwRequest.Headers["Authorization"] = req.AuthorizationHeader;
 
             // Built for both methods but written to the body only for POST.
-            var Query = string.Join("&", tmpReq.Parameters.Select(p => p.Key + "=" + p.Value.UrlEncode()).ToArray());
+            var Query = string.Join("&", req.Parameters.Select(p => p.Key + "=" + p.Value.UrlEncode()).ToArray());
             var postData = Encoding.UTF8.GetBytes(Query);
 
 

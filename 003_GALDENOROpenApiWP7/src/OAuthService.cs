@@ -75,11 +75,11 @@ namespace GALDENOR.Open.Api.WP7
             }
             else
             {
-                MethedFail(ex);
+                MethodFail(ex);
             }
         }
 
-        private void MethedFail(Exception ex)
+        private void MethodFail(Exception ex)
         {
             Deployment.Current.Dispatcher.BeginInvoke(() => { MessageBox.Show(ex.Message);});
         }
@@ -624,9 +624,9 @@ namespace GALDENOR.Open.Api.WP7
                             try
                             {
                                 HttpWebRequest myHttpWebRequest1 = o.AsyncState as HttpWebRequest;
-                                HttpWebResponse reponse = myHttpWebRequest1.EndGetResponse(o) as HttpWebResponse;
-                                OAuthResponse oresponse = new OAuthResponse(reponse);
-                                reponse.Close();
+                                HttpWebResponse response = myHttpWebRequest1.EndGetResponse(o) as HttpWebResponse;
+                                OAuthResponse oresponse = new OAuthResponse(response);
+                                response.Close();
                                 action(oresponse);
                             }
                             catch (Exception ex)
@@ -667,8 +667,8 @@ namespace GALDENOR.Open.Api.WP7
                 {
                     if (up.IsSuccess && !string.IsNullOrWhiteSpace(up.ResponseText))
                     {
-                        JObject jojb = JObject.Parse(up.ResponseText);
-                        this.Update(action, fail, new Statues() { Text = text + jojb["upload_image_url"].Value<string>() }, lat, longGeo, vid);
+                        JObject jobj = JObject.Parse(up.ResponseText);
+                        this.Update(action, fail, new Statues() { Text = text + jobj["upload_image_url"].Value<string>() }, lat, longGeo, vid);
                     }
                     else
                     {
@@ -988,12 +988,12 @@ namespace GALDENOR.Open.Api.WP7
                             upload_image_url = "image_address"
                         };
                         var obj = JsonConvert.DeserializeAnonymousType(up.ResponseText, anonymousType);
-                        OAuthRequest request1 = requestBase
+                        OAuthRequest request = requestBase
                                             .SetHttpMethod(HttpMethodType.Post)
                                             .SetUrl(Urls.UpdateProfileImage)
                                             .AddParameter(new Parameter("image", obj.upload_image_url))
                                             .CommitRequest();
-                        request1.GetResponse(action, fail);
+                        request.GetResponse(action, fail);
                     }
                     else
                     {

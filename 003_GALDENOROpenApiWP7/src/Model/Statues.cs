@@ -21,12 +21,12 @@ namespace GALDENOR.Open.Api.Model
         private Users _user;
         private String _createdAt;
         private String _text;
-        private String _inReplyToStausId;
+        private String _inReplyToStatusId;
         private String _inReplyToUserId;
         private String _inReplyToScreenName;
         private int _retweetCount;
         private int _commentsCount;
-        private String _favorited_at;
+        private String _favoritedAt;
         private String _inReplyToStatusText;
         private String _inReplyToUserName;
         private bool _favorited;
@@ -149,13 +149,13 @@ namespace GALDENOR.Open.Api.Model
         {
             get
             {
-                return _inReplyToStausId;
+                return _inReplyToStatusId;
             }
             set
             {
-                if (value != _inReplyToStausId)
+                if (value != _inReplyToStatusId)
                 {
-                    _inReplyToStausId = value;
+                    _inReplyToStatusId = value;
                     OnPropertyChanged("InReplyToStatusID");
                 }
             }
@@ -251,13 +251,13 @@ namespace GALDENOR.Open.Api.Model
         {
             get
             {
-                return _favorited_at;
+                return _favoritedAt;
             }
             set
             {
-                if (_favorited_at != value)
+                if (_favoritedAt != value)
                 {
-                    _favorited_at = value;
+                    _favoritedAt = value;
                     OnPropertyChanged("FavoritedAt");
                 }
             }

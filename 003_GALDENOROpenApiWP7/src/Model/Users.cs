@@ -360,19 +360,19 @@ namespace GALDENOR.Open.Api.Model
         }
 
 
-        private bool _followed_by;
+        private bool _followedBy;
         /// <summary>
         /// 是否是我关注的
         /// </summary>
         [JsonProperty("followed_by")]
         public bool FollowedBy
         {
-            get { return _followed_by; }
+            get { return _followedBy; }
             set
             {
-                if (_followed_by != value)
+                if (_followedBy != value)
                 {
-                    _followed_by = value;
+                    _followedBy = value;
                     OnPropertyChanged("FollowedBy");
                 }
             }

@@ -280,14 +280,14 @@ namespace GALDENOR.Open.Api
 
             if (response.IsSuccess && response.ResponseText != null)
             {
-                var defination = new { created_at = "created_at", retweeted_status = new Statues() };
-                var secondDefination = new { created_at = "created_at1", retweeted_status = new Statues() };
-                var definations = new[] { defination, secondDefination };
-                var sirs = JsonConvert.DeserializeAnonymousType(response.ResponseText, definations);
+                var definition = new { created_at = "created_at", retweeted_status = new Statues() };
+                var secondDefinition = new { created_at = "created_at1", retweeted_status = new Statues() };
+                var definitions = new[] { definition, secondDefinition };
+                var retweets = JsonConvert.DeserializeAnonymousType(response.ResponseText, definitions);
                 List<Statues> list = new List<Statues>();
-                foreach (var sirsIndex in sirs)
+                foreach (var retweet in retweets)
                 {
-                    list.Add(sirsIndex.retweeted_status);
+                    list.Add(retweet.retweeted_status);
                 }
                 return list;
             }
@@ -585,8 +585,8 @@ namespace GALDENOR.Open.Api
             {
                 reader = new StreamReader(requestWeibo.GetResponse().GetResponseStream());
                 result = reader.ReadToEnd();
-                var defination = new { upload_image_url = "image_address" };
-                var first = JsonConvert.DeserializeAnonymousType(result, defination);
+                var definition = new { upload_image_url = "image_address" };
+                var first = JsonConvert.DeserializeAnonymousType(result, definition);
                 return first.upload_image_url;
             }
             catch (Exception ex)
@@ -850,8 +850,8 @@ namespace GALDENOR.Open.Api
             OAuthResponse response = request.GetResponse();
             if (response.IsSuccess)
             {
-                var defination = new { trends = new List<Trend>() };
-                return JsonConvert.DeserializeAnonymousType(response.ResponseText, defination).trends;
+                var definition = new { trends = new List<Trend>() };
+                return JsonConvert.DeserializeAnonymousType(response.ResponseText, definition).trends;
             }
             else
             {
@@ -1213,8 +1213,8 @@ namespace GALDENOR.Open.Api
             OAuthResponse response = request.GetResponse();
             if (response.IsSuccess)
             {
-                var defination = new { venues = new List<Venue>() };
-                return JsonConvert.DeserializeAnonymousType(response.ResponseText, defination).venues;
+                var definition = new { venues = new List<Venue>() };
+                return JsonConvert.DeserializeAnonymousType(response.ResponseText, definition).venues;
             }
             else
             {

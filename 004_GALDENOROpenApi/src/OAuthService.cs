@@ -157,20 +157,20 @@ namespace GALDENOR.Open.Api
         /// <returns></returns>
         public Users VerifyCredentials()
         {
-            OAuthRequest request1 = OAuthRequest.Create(Consumer, AccessToken)
+            OAuthRequest request = OAuthRequest.Create(Consumer, AccessToken)
               .SetHttpMethod(HttpMethodType.Get)
               .SetUrl("http://api.t.163.com/account/verify_credentials.json")
               .CommitRequest();
 
-            OAuthResponse response1 = request1.GetResponse();
-            if (response1.IsSuccess && !string.IsNullOrEmpty(response1.ResponseText))
+            OAuthResponse response = request.GetResponse();
+            if (response.IsSuccess && !string.IsNullOrEmpty(response.ResponseText))
             {
                 requestBase = OAuthRequest.Create(Consumer, AccessToken)
                   .SetRealm(realm)
                   .SetRetryCount(0)
                   .SetIgnoreStatusCodeCondition((int i) => { return i >= 500; })
                   .SetHttpMethod(HttpMethodType.Get);
-                LogonUser = JsonConvert.DeserializeObject<Users>(response1.ResponseText);
+                LogonUser = JsonConvert.DeserializeObject<Users>(response.ResponseText);
                 return LogonUser;
             }
 
@@ -916,7 +916,7 @@ namespace GALDENOR.Open.Api
 
         private string UploadPic(string fileName, byte[] fileBytes)
         {
-            string boarder = Guid.NewGuid().ToString();
+            string boundary = Guid.NewGuid().ToString();
 
             HttpWebRequest post = (HttpWebRequest)HttpWebRequest.Create("http://api.t.163.com/statuses/upload.json");
             post.PreAuthenticate = true;
@@ -927,10 +927,10 @@ namespace GALDENOR.Open.Api
                 string.Empty, HttpMethodType.Post, Consumer, AccessToken);
 
             post.Headers.Add("Authorization", signature);
-            string part = string.Format("--{0}", boarder);
-            string end = string.Format("--{0}--", boarder);
+            string part = string.Format("--{0}", boundary);
+            string end = string.Format("--{0}--", boundary);
             StringBuilder strBuilderHeader = new StringBuilder();
-            post.ContentType = string.Format("multipart/form-data; boundary={0}", boarder);
+            post.ContentType = string.Format("multipart/form-data; boundary={0}", boundary);
 
             strBuilderHeader.AppendLine(part);
             strBuilderHeader.AppendLine("Content-Type: text/plain; charset=US-ASCII");

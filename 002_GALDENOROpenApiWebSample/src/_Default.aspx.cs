@@ -24,7 +24,7 @@ namespace GALDENOR.Open.Api.WebSample
             {
                 ltlUser.Text = Session["ScreenName"].ToString();
                 BtnLogin.Visible = false;
-                HoemTimeLine();
+                HomeTimeLine();
             }
 
             //开启授权回调
@@ -89,7 +89,7 @@ namespace GALDENOR.Open.Api.WebSample
                 }
                 // Cleared only after a successful post, so a failed post keeps its text.
                 txtStatues.Text = "";
-                HoemTimeLine();
+                HomeTimeLine();
             }
             catch (Exception ex)
             {
@@ -103,7 +103,7 @@ namespace GALDENOR.Open.Api.WebSample
         /// <summary>
         /// Needs an authorized oauthService and rebinds the grid on every call.
         /// </summary>
-        private void HoemTimeLine()
+        private void HomeTimeLine()
         {
             var statues = oauthService.GetHomeTimeLine();
             gvStatues.DataSource = statues;
